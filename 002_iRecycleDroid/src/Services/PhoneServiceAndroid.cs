@@ -1,0 +1,28 @@
+using iRecycle.Services;
+using Xamarin.Forms;
+
+namespace iRecycle.Droid.Services
+{
+    /// <summary>
+    /// Implementation de Parent Mobile phone services
+    /// </summary>
+    public class PhoneServiceAndroid : IPhoneService
+    {
+        #region Methods
+
+        /// <summary>
+        /// Android devices never match these iOS device checks, so both always return false.
+        /// </summary>
+        public bool IsIphoneXOrHigher()
+        {
+            return false;
+        }
+
+        public bool IsIPadWithoutButton()
+        {
+            return false;
+        }
+
+        #endregion
+    }
+}
