@@ -35,7 +35,7 @@ namespace iRecycle
             {
                 var ci = DependencyService.Get<ILocalize>().GetCurrentCultureInfo();
 
-                Resources.AppResources.Culture = ci;
+                iRecycle.Resources.AppResources.Culture = ci;
                 DependencyService.Get<ILocalize>().SetLocale(ci);
             }
         }

@@ -9,11 +9,9 @@ using System.Linq;
 
 using Plugin.Connectivity.Abstractions;
 using iRecycle.Common.Helpers;
-using iRecycle.Common.Networking;
 using iRecycle.Models;
 using iRecycle.Resources;
 using iRecycle.Services;
-using iRecycle.Constants;
 using iRecycle.ViewModels.Common;
 using Newtonsoft.Json;
 

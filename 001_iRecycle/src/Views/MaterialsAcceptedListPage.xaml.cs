@@ -1,6 +1,4 @@
 using iRecycle.Views.Common;
-using iRecycle.Controllers;
-using iRecycle.Services.Analytics;
 using iRecycle.Resources;
 using Xamarin.Forms;
 

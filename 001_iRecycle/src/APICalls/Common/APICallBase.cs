@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Threading.Tasks;
+using iRecycle.Resources;
 
 namespace iRecycle.APICalls.Common
 {
@@ -12,7 +13,7 @@ namespace iRecycle.APICalls.Common
         /// </summary>
         public APICallBase()
         {
-            RestClient.BaseUrl = "http://api.earth911.com/";
+            RestClient.BaseUrl = GlobalSetting.LocationsApiBaseUrl;
             RestClient.defaultParameters = new Dictionary<string, string>
             {
                 {

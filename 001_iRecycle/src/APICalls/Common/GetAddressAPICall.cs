@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Threading.Tasks;
+using iRecycle.Resources;
 
 namespace iRecycle.APICalls.Common
 {
@@ -17,7 +18,7 @@ namespace iRecycle.APICalls.Common
         {
             // The trailing slash matters, because the endpoint name is appended directly to this
             // base.
-            RestClient.BaseUrl = "https://maps.googleapis.com/maps/api/place/autocomplete/";
+            RestClient.BaseUrl = GlobalSetting.AddressApiBaseUrl;
             RestClient.defaultParameters = new Dictionary<string, string>
             {
                {

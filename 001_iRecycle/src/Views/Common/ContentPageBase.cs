@@ -6,6 +6,7 @@ using Wapps.Forms;
 using Wapps.Core;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
+using NavigationPage = Xamarin.Forms.NavigationPage;
 
 namespace iRecycle.Views.Common
 {

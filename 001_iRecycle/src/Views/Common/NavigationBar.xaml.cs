@@ -18,6 +18,7 @@ namespace iRecycle.Views.Common
         ToolbarItem _rightItemLike;
         bool _sideMenu;
         NavigationBarStyle _style;
+        Color titlePageTextColor;
         ToolbarItem _rightItem;
 
         public event Action LeftButtonClicked;

@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using Xamarin.Forms;
 using iRecycle.Models;
-using iRecycle.Constants;
 using iRecycle.Resources;
 
 namespace iRecycle.Views.Common.Converters

@@ -1,0 +1,11 @@
+namespace iRecycle.APICalls.Common
+{
+    /// <summary>
+    /// The locations API's answer: what was asked for is under "result".
+    /// </summary>
+    class ResultResponse<T>
+    {
+        public string num_results { get; set; }
+        public T result { get; set; }
+    }
+}
