@@ -2,6 +2,8 @@ using System;
 using AndroidHUD;
 using iRecycle.Services;
 
+[assembly: Xamarin.Forms.Dependency(typeof(iRecycle.Droid.PlatformServices.HUD))]
+
 namespace iRecycle.Droid.PlatformServices
 {
     /// <summary>

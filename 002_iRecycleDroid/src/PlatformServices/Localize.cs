@@ -1,6 +1,8 @@
 using iRecycle.PlatformServices;
 using Java.Util;
 
+[assembly: Xamarin.Forms.Dependency(typeof(iRecycle.Droid.PlatformServices.Localize))]
+
 namespace iRecycle.Droid.PlatformServices
 {
     public class Localize : ILocalize

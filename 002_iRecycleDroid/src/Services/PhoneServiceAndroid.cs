@@ -1,6 +1,8 @@
 using iRecycle.Services;
 using Xamarin.Forms;
 
+[assembly: Xamarin.Forms.Dependency(typeof(iRecycle.Droid.Services.PhoneServiceAndroid))]
+
 namespace iRecycle.Droid.Services
 {
     /// <summary>
