@@ -1,0 +1,57 @@
+using System.Globalization;
+using System.Linq;
+using iRecycle.Droid.PlatformServices;
+using iRecycle.Views;
+using iRecycle.Views.Common;
+using Xamarin.Forms;
+using Xunit;
+
+namespace iRecycle.Tests
+{
+    public class StartTests
+    {
+        [Fact]
+        public void Start_shows_the_menu_and_the_home_page_with_a_tile_per_category()
+        {
+            var app = Phone.Start();
+
+            var home = Phone.WaitForPage<HomePage>(app);
+            var grid = Phone.Find<Grid>(home, g => g.StyleId == "FamiliesGrid");
+            var tiles = Phone.WaitFor(() => grid.Children.Count == 13 ? grid.Children.Cast<HomeItemView>().ToList() : null);
+
+            Assert.Contains("PAGE MenuPage", Phone.Output);
+            Assert.Contains("PAGE HomePage", Phone.Output);
+            Assert.Equal("Automotive", tiles[0].Text);
+            Assert.Equal("resource://iRecycle.Resources.Images.car-white.svg?assembly=iRecycle", tiles[0].ImageSource);
+            Assert.Equal("Reuse", tiles[12].Text);
+            Assert.Equal("resource://iRecycle.Resources.Images.gift-white.svg?assembly=iRecycle", tiles[12].ImageSource);
+            Assert.Equal((0, 1), (Grid.GetColumn(tiles[4]), Grid.GetRow(tiles[4])));
+            Assert.Equal((0, 3), (Grid.GetColumn(tiles[12]), Grid.GetRow(tiles[12])));
+        }
+
+        [Fact]
+        public void Localize_gives_the_app_culture_and_applies_it_to_the_thread()
+        {
+            var localize = new Localize();
+
+            var culture = localize.GetCurrentCultureInfo();
+            localize.SetLocale(culture);
+
+            Assert.Equal("es", culture.Name);
+            Assert.Equal(culture, CultureInfo.CurrentCulture);
+            Assert.Equal(culture, CultureInfo.CurrentUICulture);
+        }
+
+        [Theory]
+        [InlineData("en-US", "en", "US")]
+        [InlineData("pt_BR", "pt", "BR")]
+        [InlineData("gsw", "gsw", "")]
+        public void PlatformCulture_splits_a_locale_into_language_and_country(string locale, string language, string country)
+        {
+            var culture = new PlatformCulture(locale);
+
+            Assert.Equal(language, culture.LanguageCode);
+            Assert.Equal(country, culture.LocaleCode);
+        }
+    }
+}
