@@ -45,7 +45,7 @@ namespace iRecycle.Tests
 
         public static string Output => output.ToString();
 
-        public static T Run<T>(Func<T> func) => Head.MainThread.Invoke(func).Result;
+        public static T Run<T>(Func<T> func) => Head.MainThread.IsCurrent ? func() : Head.MainThread.Invoke(func).Result;
 
         public static void Run(Action action) => Head.MainThread.Invoke(action).Wait();
 
@@ -57,6 +57,7 @@ namespace iRecycle.Tests
             var end = DateTime.UtcNow.AddSeconds(seconds);
             while (true)
             {
+                Assert.DoesNotContain("CRASH", Output);
                 var value = Run(probe);
                 if (!Equals(value, default(T)) && !Equals(value, false))
                     return value;
@@ -99,6 +100,8 @@ namespace iRecycle.Tests
         public static void Click(Button button) => Run(() => button.SendClicked());
 
         public static void TapRow(ListView list, int index) => Run(() => list.NotifyRowTapped(index, null));
+
+        public static void TapRow(ListView list, int group, int index) => Run(() => list.NotifyRowTapped(group, index, null));
 
         /// <summary>
         /// Types into the bar's search as a user, one letter after another.

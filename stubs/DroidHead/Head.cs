@@ -191,7 +191,7 @@ namespace iRecycle.DroidHead
 
         public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => client.GetStreamAsync(uri, cancellationToken);
 
-        public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException();
+        public IIsolatedStorageFile GetUserStoreForApplication() => new UserStore();
 
         public void OpenUriAction(Uri uri) => Console.WriteLine($"OPEN {uri}");
 
@@ -210,6 +210,29 @@ namespace iRecycle.DroidHead
 
         public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) =>
             new SizeRequest(new Size(0, 0));
+    }
+
+    /// <summary>
+    /// The app's own storage (Forms keeps its image cache there), in a temporary folder.
+    /// </summary>
+    class UserStore : IIsolatedStorageFile
+    {
+        static readonly string root = Path.Combine(Path.GetTempPath(), "irecycle-store");
+
+        public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(Path.Combine(root, path)));
+
+        public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Path.Combine(root, path)));
+
+        public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Path.Combine(root, path)));
+
+        public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) =>
+            Task.FromResult<DateTimeOffset>(File.GetLastWriteTimeUtc(Path.Combine(root, path)));
+
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) =>
+            OpenFileAsync(path, mode, access, FileShare.Read);
+
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) =>
+            Task.FromResult<Stream>(new FileStream(Path.Combine(root, path), mode, access, share));
     }
 
     class HeadTicker : Ticker
