@@ -188,8 +188,8 @@ namespace iRecycle.ViewModels
             string province = System.Web.HttpUtility.UrlEncode(RecyclingCenterDetail.Province);
             string city =  System.Web.HttpUtility.UrlEncode(RecyclingCenterDetail.City);
             string region = System.Web.HttpUtility.UrlEncode(RecyclingCenterDetail.Region);
-            string latitude = RecyclingCenterDetail.Latitude.ToString();
-            string longitude = RecyclingCenterDetail.Longitude.ToString();
+            string latitude = RecyclingCenterDetail.Latitude.ToString(System.Globalization.CultureInfo.InvariantCulture);
+            string longitude = RecyclingCenterDetail.Longitude.ToString(System.Globalization.CultureInfo.InvariantCulture);
             string urlRecyclicLocation = $"https://search.earth911.com/location/{locationid}/?what={what}&where={where}&max_distance=25&country=US&province={province}&city={city}&region={region}&postal_code={where}&latitude={latitude}&longitude={longitude}&sponsor=&list_filter=all";
             ShareTextRequest request = new ShareTextRequest();
             // The shared text puts description, formatted address and search link on separate
