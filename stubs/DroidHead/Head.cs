@@ -24,11 +24,11 @@ namespace iRecycle.DroidHead
 
         static void Main()
         {
-            Launch();
-            Console.WriteLine("Running; end with Ctrl+C or end of input.");
-            while (Console.ReadLine() != null)
-            {
-            }
+            var app = Launch();
+            Console.WriteLine("Running: show | tap TEXT | type TEXT | back; end with Ctrl+D.");
+            string line;
+            while ((line = Console.ReadLine()) != null)
+                MainThread.Invoke(() => Screen.Do(app, line)).Wait();
         }
 
         /// <summary>
