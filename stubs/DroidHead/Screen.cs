@@ -2,7 +2,8 @@
 // (the flyout's menu while it is open) and "show" writes what that page shows.
 //   show            the visible texts, one a line; list rows as "- text", buttons as "[text]" (an
 //                   icon button as "[its image]")
-//   tap TEXT        taps the row, button or tappable view that shows TEXT
+//   tap TEXT        taps the row, button or tappable view that shows TEXT (a settings row's text
+//                   toggles its switch)
 //   type TEXT       types TEXT into the visible search bar or the enabled entry
 //   back            the navigation bar's back (or menu) button
 using System;
@@ -72,6 +73,8 @@ namespace iRecycle.DroidHead
                     yield return ($"[{button.Text}]", button.SendClicked);
                 else if (element is Button icon && icon.ImageSource is FileImageSource image)
                     yield return ($"[{image.File}]", icon.SendClicked);
+                else if (element is Switch toggle)
+                    yield return ($"switch: {(toggle.IsToggled ? "on" : "off")}", null);
                 else if (element is Entry entry)
                     yield return ($"entry: {entry.Text}", null);
                 else if (element is ListView list)
@@ -107,8 +110,20 @@ namespace iRecycle.DroidHead
             }
         }
 
+        static bool Enabled(VisualElement view) =>
+            view.IsEnabled && (!(view.Parent is VisualElement parent) || Enabled(parent));
+
         static Action TapOf(Element element)
         {
+            var row = element.Parent as Layout<View>;
+            var toggle = row?.Children.OfType<Switch>().FirstOrDefault();
+            if (toggle != null)
+                return () =>
+                {
+                    if (Enabled(toggle))
+                        toggle.IsToggled = !toggle.IsToggled;
+                };
+
             for (var view = element as View; view != null; view = view.Parent as View)
             {
                 var tap = view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault();
