@@ -36,9 +36,7 @@ namespace iRecycle.Tests
         {
             page = OpenFromMenu<SettingsPage>(app, 2);
             var settings = (SettingsViewModel)page.BindingContext;
-            Phone.WaitFor(() => settings.Email != null && settings.CurentLocationSwitch | settings.HomeLocationSwitch | settings.WorkLocationSwitch);
-            Phone.WaitForOutput("HUD");
-            System.Threading.Thread.Sleep(400);
+            Phone.WaitFor(() => settings.Email != null);
             return settings;
         }
 
@@ -85,7 +83,8 @@ namespace iRecycle.Tests
             Assert.Equal(SpringfieldAddress, Phone.Run(() => Phone.Find<Entry>(home).Text));
             Assert.False(Phone.Run(() => Phone.Find<Entry>(home).IsEnabled));
             Phone.Back(page);
-            Assert.True(OpenSettings(app, out _).EnableHomeLocationSwitch);
+            var settings = OpenSettings(app, out _);
+            Phone.WaitFor(() => settings.EnableHomeLocationSwitch);
 
             Phone.Back(Phone.Current(app));
             page = OpenFromMenu<MyPlacesPage>(app, 0);
@@ -127,7 +126,8 @@ namespace iRecycle.Tests
             var app = Phone.Start(before: () => UsingPreferencesHelper.WorkAddress = "400 Main St, Chatham, IL 62629, USA");
             var settings = OpenSettings(app, out var page);
             var rows = Phone.Run(() => Phone.Descendants(page).OfType<SettingDetailItemView>().ToArray());
-            Assert.Equal((true, false, true), (settings.CurentLocationSwitch, settings.EnableHomeLocationSwitch, settings.EnableWorkLocationSwitch));
+            Phone.WaitFor(() => settings.EnableWorkLocationSwitch);
+            Assert.Equal((true, false), (settings.CurentLocationSwitch, settings.EnableHomeLocationSwitch));
 
             Phone.Run(() => rows[2].IsToggled = true);
             Assert.Equal(new[] { false, false, true }, Phone.Run(() => rows.Select(r => r.IsToggled).ToArray()));
