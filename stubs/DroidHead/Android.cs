@@ -2,7 +2,6 @@
 // activity, Java's default locale, AndHUD and Plugin.CurrentActivity): they write what the phone
 // would show to standard output.
 using System;
-using System.Globalization;
 
 namespace Android.Content
 {
@@ -23,8 +22,6 @@ namespace Java.Util
     public class Locale
     {
         public static Locale Default => new Locale();
-
-        public override string ToString() => CultureInfo.CurrentCulture.Name.Replace('-', '_');
     }
 }
 
