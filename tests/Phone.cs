@@ -20,6 +20,7 @@ namespace iRecycle.Tests
         public const string Springfield = "39.8023,-89.6469";
         public static readonly string ApiUrl = StartServer();
         static StringWriter output = new StringWriter();
+        static TextWriter console = output;
 
         static string StartServer()
         {
@@ -39,11 +40,16 @@ namespace iRecycle.Tests
             Environment.SetEnvironmentVariable("IRECYCLE_PREFERENCES", Directory.CreateTempSubdirectory().FullName);
             before?.Invoke();
             output = new StringWriter();
-            Console.SetOut(TextWriter.Synchronized(output));
+            console = TextWriter.Synchronized(output);
+            Console.SetOut(console);
             return Head.Launch();
         }
 
-        public static string Output => output.ToString();
+        // The synchronized writer locks on itself while it writes.
+        public static string Output
+        {
+            get { lock (console) return output.ToString(); }
+        }
 
         public static T Run<T>(Func<T> func) => Head.MainThread.IsCurrent ? func() : Head.MainThread.Invoke(func).Result;
 
