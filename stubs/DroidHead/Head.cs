@@ -64,6 +64,15 @@ namespace iRecycle.DroidHead
             if (page is MasterDetailPage flyout)
             {
                 flyout.Master.SendAppearing();
+                // The drawer's renderer closes an open menu on the back key.
+                flyout.BackButtonPressed += (sender, e) =>
+                {
+                    if (flyout.IsPresented)
+                    {
+                        flyout.IsPresented = false;
+                        e.Handled = true;
+                    }
+                };
                 if (flyout.Detail is NavigationPage navigation)
                 {
                     navigation.Pushed += (sender, e) =>

@@ -1,15 +1,18 @@
 // The stand-in head's screen and touch: standard input takes a user's actions on the page on top
 // (the flyout's menu while it is open) and "show" writes what that page shows.
 //   show            the visible texts, one a line; list rows as "- text", buttons as "[text]" (an
-//                   icon button as "[its image]")
+//                   icon button, or a tappable view that shows only an SVG image, as "[its image]")
 //   tap TEXT        taps the row, button or tappable view that shows TEXT (a settings row's text
 //                   toggles its switch)
 //   type TEXT       types TEXT into the visible search bar or the enabled entry
-//   back            the navigation bar's back (or menu) button
+//   back            the navigation bar's back (or menu) button; while the menu is open, the
+//                   phone's back key, which closes it
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using FFImageLoading.Svg.Forms;
 using Xamarin.Forms;
 
 namespace iRecycle.DroidHead
@@ -29,7 +32,7 @@ namespace iRecycle.DroidHead
                     foreach (var (item, _) in shown)
                         Console.WriteLine(item);
                     break;
-                case "tap":
+                case "tap" when text != null:
                     var target = shown.FirstOrDefault(s => s.Text.TrimStart('-', ' ', '[').TrimEnd(']').StartsWith(text)).Tap;
                     if (target == null)
                         Console.WriteLine($"nothing shows {text}");
@@ -40,6 +43,9 @@ namespace iRecycle.DroidHead
                     var input = Visible(page).OfType<InputView>().FirstOrDefault(v => v.IsEnabled && (v is SearchBar || v is Entry));
                     if (input != null)
                         input.Text = text;
+                    break;
+                case "back" when flyout.IsPresented:
+                    flyout.SendBackButtonPressed();
                     break;
                 case "back":
                     Visible(page).OfType<Button>().FirstOrDefault(b => b.StyleId == "BtnLeft" || b.StyleId == "BtnLeftTwo")?.SendClicked();
@@ -73,6 +79,9 @@ namespace iRecycle.DroidHead
                     yield return ($"[{button.Text}]", button.SendClicked);
                 else if (element is Button icon && icon.ImageSource is FileImageSource image)
                     yield return ($"[{image.File}]", icon.SendClicked);
+                else if (element is SvgCachedImage svg && svg.Parent is View holder && holder.GestureRecognizers.Any()
+                    && !Visible(holder).OfType<Label>().Any())
+                    yield return ($"[{ImageName(svg.Source)}]", TapOf(svg));
                 else if (element is Switch toggle)
                     yield return ($"switch: {(toggle.IsToggled ? "on" : "off")}", null);
                 else if (element is Entry entry)
@@ -108,6 +117,14 @@ namespace iRecycle.DroidHead
                     });
                 }
             }
+        }
+
+        // "resource://App.Images.pen-black.svg?assembly=App" gives "pen-black".
+        static string ImageName(ImageSource source)
+        {
+            var path = (source as UriImageSource)?.Uri.OriginalString ?? (source as FileImageSource)?.File ?? "";
+            var name = Path.GetFileNameWithoutExtension(path.Split('?')[0]);
+            return name.Substring(name.LastIndexOf('.') + 1);
         }
 
         static bool Enabled(VisualElement view) =>
