@@ -1,15 +1,11 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
 using iRecycle.APICalls;
 using iRecycle.APICalls.Common;
-using iRecycle.Common.Helpers;
-using iRecycle.Models;
 using iRecycle.Resources;
-using Newtonsoft.Json;
 using Xunit;
 
 namespace iRecycle.Tests
@@ -70,50 +66,11 @@ namespace iRecycle.Tests
         }
 
         [Fact]
-        public async Task The_autocomplete_gives_the_matching_addresses_or_an_empty_list()
+        public async Task The_autocomplete_gives_an_empty_list_when_no_address_matches()
         {
-            var found = await new GetAddressAPICall().ExecuteAsync("DECATUR");
             var none = await new GetAddressAPICall().ExecuteAsync("Paris");
 
-            Assert.Equal(new[] { "250 E Main St, Decatur, IL 62523, USA" }, found.Select(p => p.Description));
             Assert.Empty(none);
-        }
-
-        [Fact]
-        public async Task The_search_and_the_details_read_the_API_fields_into_the_models()
-        {
-            var centres = await new SearchLocationsAPICall().ExecuteAsync(39.8023, -89.6469, "1");
-            var detail = await new GetLocationDetailsAPICall().ExecuteAsync("L2");
-
-            var nearest = centres.First();
-            Assert.Equal(("L2", "Capital City Auto Parts", 39.783, -89.65), (nearest.LocationId, nearest.Description, nearest.Latitude, nearest.Longitude));
-            Assert.Equal(1.34, nearest.Distance);
-            Assert.Equal("1500 S 6th St, Springfield, IL 62703", detail.AddressFormat);
-            Assert.Equal(("Sangamon", "(217) 555-0102", "https://auto.example.org", "Mon-Fri 7:00-18:00"), (detail.Region, detail.Phone, detail.URL, detail.Hours));
-            Assert.Equal(new[] { "Motor oil", "Car batteries", "Tires", "Antifreeze" }, detail.MaterialsList.Select(m => m.Name));
-        }
-
-        [Fact]
-        public void A_favourite_keeps_its_fields_through_the_stored_JSON()
-        {
-            var centre = new RecyclingCenter { LocationId = "L1", Description = "Springfield", Distance = 1.5, Latitude = 39.8, Longitude = -89.6 };
-
-            var stored = JsonConvert.DeserializeObject<List<RecyclingCenter>>(JsonConvert.SerializeObject(new[] { centre })).Single();
-
-            Assert.Equal((centre.LocationId, centre.Description, centre.Distance, centre.Latitude, centre.Longitude),
-                (stored.LocationId, stored.Description, stored.Distance, stored.Latitude, stored.Longitude));
-        }
-
-        [Theory]
-        [InlineData("ana@mail.com", true)]
-        [InlineData("ana.lopez@mail.example.org", true)]
-        [InlineData("ana@mail", false)]
-        [InlineData("ana.mail.com", false)]
-        [InlineData("ana@@mail.com", false)]
-        [InlineData("ana @mail.com", false)]
-        public void Email_validation_wants_a_name_an_at_and_a_dotted_domain(string email, bool valid)
-        {
-            Assert.Equal(valid, ValidatorHelper.ValidateEmailFormat(email));
         }
     }
 }

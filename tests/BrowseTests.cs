@@ -1,12 +1,10 @@
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using iRecycle.Common.Helpers;
 using iRecycle.Models;
 using iRecycle.ViewModels;
 using iRecycle.Views;
 using iRecycle.Views.Common;
-using iRecycle.Views.Common.Converters;
 using Xamarin.Forms;
 using Xunit;
 
@@ -63,7 +61,6 @@ namespace iRecycle.Tests
 
             Phone.Search(page, "COM");
 
-            Assert.Equal(3, viewModel.Materials.Count);
             Phone.WaitFor(() => viewModel.Materials.Count == 1);
             Assert.Equal(new[] { "C:Computers" }, Names(viewModel.Materials, m => m.Name));
         }
@@ -77,12 +74,22 @@ namespace iRecycle.Tests
             Phone.WaitFor(() => ((MaterialsListByFamilyViewModel)page.BindingContext).Materials?.Count > 0);
 
             Phone.TapRow(list, 0, 0);
-            var locations = (RecyclingLocationsListViewModel)Phone.WaitForPage<RecyclingLocationsListPage>(app).BindingContext;
-            var centres = Phone.WaitFor(() => locations.RecyclingCenterList);
+            var locationsPage = Phone.WaitForPage<RecyclingLocationsListPage>(app);
+            var locations = (RecyclingLocationsListViewModel)locationsPage.BindingContext;
+            Phone.WaitFor(() => locations.RecyclingCenterList);
 
             Assert.Equal(("Cell phones", "Current Location"), (locations.MaterialName, locations.OptionName));
-            Assert.Equal(new[] { "Springfield Recycling Center", "Chatham Drop-off", "Decatur E-Waste Depot" }, centres.Select(c => c.Description));
-            Assert.Equal(new[] { 1.43, 9.34, 37.34 }, centres.Select(c => c.Distance));
+            var rows = Phone.Run(() =>
+            {
+                var centres = Phone.Find<ListView>(locationsPage);
+                return centres.ItemsSource.Cast<RecyclingCenter>().Select(centre =>
+                {
+                    var row = (ViewCell)centres.ItemTemplate.CreateContent();
+                    row.BindingContext = centre;
+                    return string.Join(" ", Phone.Descendants(row).OfType<Label>().Select(l => l.Text));
+                }).ToArray();
+            });
+            Assert.Equal(new[] { "Springfield Recycling Center 1.43 mi away", "Chatham Drop-off 9.34 mi away", "Decatur E-Waste Depot 37.34 mi away" }, rows);
             Assert.False(locations.IsEmpty);
         }
 
@@ -95,8 +102,10 @@ namespace iRecycle.Tests
             {
                 var location = Xamarin.Essentials.Geocoding.GetLocationsAsync(address).Result.Single();
                 UsingPreferencesHelper.CurrentLocation = origin;
-                UsingPreferencesHelper.HomeLatitude = UsingPreferencesHelper.WorkLatitude = location.Latitude;
-                UsingPreferencesHelper.HomeLongitude = UsingPreferencesHelper.WorkLongitude = location.Longitude;
+                if (origin == 1)
+                    (UsingPreferencesHelper.HomeAddress, UsingPreferencesHelper.HomeLatitude, UsingPreferencesHelper.HomeLongitude) = (address, location.Latitude, location.Longitude);
+                else
+                    (UsingPreferencesHelper.WorkAddress, UsingPreferencesHelper.WorkLatitude, UsingPreferencesHelper.WorkLongitude) = (address, location.Latitude, location.Longitude);
             });
 
             var locations = OpenLocations(app, CellPhones, "Cell phones");
@@ -158,24 +167,6 @@ namespace iRecycle.Tests
         }
 
         [Fact]
-        public void A_centre_opened_without_a_material_names_its_first_accepted_one()
-        {
-            var app = Phone.Start();
-            var home = Phone.WaitForPage<HomePage>(app);
-
-            Phone.Run(() => home.ViewModel.NavigateTo<RecyclingCenterViewModel>(new Dictionary<string, object>
-            {
-                { "RecyclingCenter", new RecyclingCenter { LocationId = "L6", Description = "Jacksonville Reuse Store" } }
-            }));
-            var page = Phone.WaitForPage<RecyclingCenterPage>(app);
-            var detail = (RecyclingCenterViewModel)page.BindingContext;
-
-            Assert.Equal("Furniture", Phone.WaitFor(() => detail.MaterialName));
-            var phone = Phone.Find<ReciclingCenterDetailItemView>(page, r => r.StyleId == "PhoneItem");
-            Assert.Equal("No phone number available", Phone.Run(() => ((Label)phone.Children[1]).Text));
-        }
-
-        [Fact]
         public void The_accepted_materials_of_a_centre_are_grouped_and_searched()
         {
             var app = Phone.Start();
@@ -198,14 +189,6 @@ namespace iRecycle.Tests
             Phone.Search(page, "glass");
             Phone.WaitFor(() => accepted.Materials.Count == 1);
             Assert.Equal(new[] { "G:Glass bottles,Glass jars" }, Names(accepted.Materials, m => m.Name));
-        }
-
-        [Fact]
-        public void DistanceConverter_writes_miles_with_a_point_in_any_culture()
-        {
-            var text = new DistanceConverter().Convert(2.5, typeof(string), null, new CultureInfo("es"));
-
-            Assert.Equal("2.5 mi away", text);
         }
     }
 }

@@ -36,6 +36,13 @@ namespace iRecycle.Tests
             return page;
         }
 
+        static FavoriteListPage OpenFavourites(App app)
+        {
+            var menu = Phone.WaitFor(() => ((MasterPage)app.MainPage).Master);
+            Phone.TapRow(Phone.Find<ListView>(menu), 1);
+            return Phone.WaitForPage<FavoriteListPage>(app);
+        }
+
         static string LikeIcon(Page page) => Phone.Run(() => Phone.Find<Button>(page, b => b.StyleId == "BtnRightLike").Image.File);
 
         static void Like(Page page) => Phone.Click(Phone.Find<Button>(page, b => b.StyleId == "BtnRightLike"));
@@ -77,10 +84,8 @@ namespace iRecycle.Tests
         public void Favorites_lists_the_saved_centres_by_name_searches_them_and_opens_one()
         {
             var app = Phone.Start(before: () => Favourites(Springfield, Chatham));
-            var menu = Phone.WaitFor(() => ((MasterPage)app.MainPage).Master);
 
-            Phone.TapRow(Phone.Find<ListView>(menu), 1);
-            var page = Phone.WaitForPage<FavoriteListPage>(app);
+            var page = OpenFavourites(app);
             var favourites = (FavoriteListViewModel)page.BindingContext;
             Phone.WaitFor(() => favourites.RecyclingCenterList);
 
@@ -97,14 +102,28 @@ namespace iRecycle.Tests
         public void Favorites_without_a_saved_centre_shows_the_empty_text()
         {
             var app = Phone.Start();
-            var home = Phone.WaitForPage<HomePage>(app);
 
-            Phone.Run(() => home.ViewModel.NavigateTo<FavoriteListViewModel>());
-            var page = Phone.WaitForPage<FavoriteListPage>(app);
+            var page = OpenFavourites(app);
 
             Phone.WaitFor(() => ((FavoriteListViewModel)page.BindingContext).IsEmpty);
             Assert.True(Phone.Run(() => Phone.Find<Label>(page, l => l.Text == "You have no favorite recycling centers yet.").IsVisible));
             Assert.False(Phone.Run(() => Phone.Find<ListView>(page).IsVisible));
+        }
+
+        [Fact]
+        public void A_centre_opened_without_a_material_names_its_first_accepted_one()
+        {
+            var app = Phone.Start(before: () => Favourites(Jacksonville));
+            var favourites = OpenFavourites(app);
+            Phone.WaitFor(() => ((FavoriteListViewModel)favourites.BindingContext).RecyclingCenterList);
+
+            Phone.TapRow(Phone.Find<ListView>(favourites), 0);
+            var page = Phone.WaitForPage<RecyclingCenterPage>(app);
+            var detail = (RecyclingCenterViewModel)page.BindingContext;
+
+            Assert.Equal("Furniture", Phone.WaitFor(() => detail.MaterialName));
+            var phone = Phone.Find<ReciclingCenterDetailItemView>(page, r => r.StyleId == "PhoneItem");
+            Assert.Equal("No phone number available", Phone.Run(() => ((Label)phone.Children[1]).Text));
         }
 
         [Fact]

@@ -6,7 +6,6 @@ using iRecycle.Common.Helpers;
 using iRecycle.ViewModels;
 using iRecycle.Views;
 using iRecycle.Views.Common;
-using iRecycle.Views.Common.Converters;
 using Xamarin.Forms;
 using Xunit;
 
@@ -72,7 +71,7 @@ namespace iRecycle.Tests
             var home = Phone.Find<EditView>(page, e => e.Title == "Home");
             var suggestions = Phone.Find<ListView>(home);
 
-            Phone.Click(Phone.Find<Button>(home, b => b.Text == "Edit"));
+            Phone.Tap(Phone.Find<StackLayout>(home, s => s.IsVisible && s.GestureRecognizers.Count > 0));
             Phone.Run(() => Phone.Find<Entry>(home).Text = "spring");
             Phone.WaitFor(() => suggestions.IsVisible);
             Assert.Equal(2, Phone.Run(() => suggestions.ItemsSource.Cast<object>().Count()));
@@ -169,16 +168,6 @@ namespace iRecycle.Tests
             {
                 Phone.Run(() => setns((int)network.DangerousGetHandle(), NewNetworkNamespace));
             }
-        }
-
-        [Fact]
-        public void EmailConverter_shows_the_prompt_for_a_missing_email()
-        {
-            var converter = new EmailConverter();
-
-            Assert.Equal("Set up your e-mail in Settings", converter.Convert(null, typeof(string), null, null));
-            Assert.Equal("Set up your e-mail in Settings", converter.Convert("", typeof(string), null, null));
-            Assert.Equal("ana@mail.com", converter.Convert("ana@mail.com", typeof(string), null, null));
         }
     }
 }

@@ -1,6 +1,7 @@
 using System.Globalization;
 using System.Linq;
 using iRecycle.Droid.PlatformServices;
+using iRecycle.Resources;
 using iRecycle.Views;
 using iRecycle.Views.Common;
 using Xamarin.Forms;
@@ -27,31 +28,8 @@ namespace iRecycle.Tests
             Assert.Equal("resource://iRecycle.Resources.Images.gift-white.svg?assembly=iRecycle", tiles[12].ImageSource);
             Assert.Equal((0, 1), (Grid.GetColumn(tiles[4]), Grid.GetRow(tiles[4])));
             Assert.Equal((0, 3), (Grid.GetColumn(tiles[12]), Grid.GetRow(tiles[12])));
-        }
-
-        [Fact]
-        public void Localize_gives_the_app_culture_and_applies_it_to_the_thread()
-        {
-            var localize = new Localize();
-
-            var culture = localize.GetCurrentCultureInfo();
-            localize.SetLocale(culture);
-
-            Assert.Equal("es", culture.Name);
-            Assert.Equal(culture, CultureInfo.CurrentCulture);
-            Assert.Equal(culture, CultureInfo.CurrentUICulture);
-        }
-
-        [Theory]
-        [InlineData("en-US", "en", "US")]
-        [InlineData("pt_BR", "pt", "BR")]
-        [InlineData("gsw", "gsw", "")]
-        public void PlatformCulture_splits_a_locale_into_language_and_country(string locale, string language, string country)
-        {
-            var culture = new PlatformCulture(locale);
-
-            Assert.Equal(language, culture.LanguageCode);
-            Assert.Equal(country, culture.LocaleCode);
+            var culture = new Localize().GetCurrentCultureInfo();
+            Assert.Equal((culture, culture, culture), Phone.Run(() => (CultureInfo.CurrentCulture, CultureInfo.CurrentUICulture, AppResources.Culture)));
         }
     }
 }

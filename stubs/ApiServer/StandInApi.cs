@@ -50,8 +50,7 @@ public static class StandInApi
                     ["latitude"] = (double)l["latitude"],
                     ["longitude"] = (double)l["longitude"],
                     ["distance"] = Math.Round(Miles(latitude, longitude, (double)l["latitude"], (double)l["longitude"]), 2)
-                })
-                .OrderBy(l => (double)l["distance"]);
+                });
             return Answer(request, new JsonArray(found.ToArray<JsonNode>()));
         });
 

@@ -3,16 +3,9 @@
 // would show to standard output.
 using System;
 
-namespace Android.Content
-{
-    public class Context
-    {
-    }
-}
-
 namespace Android.App
 {
-    public class Activity : Android.Content.Context
+    public class Activity
     {
     }
 }
@@ -39,8 +32,6 @@ namespace AndroidHUD
 {
     public enum MaskType
     {
-        None,
-        Clear,
         Black
     }
 

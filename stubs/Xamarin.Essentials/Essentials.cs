@@ -114,15 +114,12 @@ namespace Xamarin.Essentials
 
     public enum BrowserLaunchMode
     {
-        SystemPreferred,
-        External
+        SystemPreferred
     }
 
     public enum BrowserTitleMode
     {
-        Default,
-        Show,
-        Hide
+        Show
     }
 
     public class BrowserLaunchOptions

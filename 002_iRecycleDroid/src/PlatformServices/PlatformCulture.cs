@@ -3,8 +3,7 @@ using System;
 namespace iRecycle.Droid.PlatformServices
 {
     /// <summary>
-    /// A platform locale such as "en-US" or "en_US", split into its language code ("en") and its
-    /// locale code ("US", empty when there is none).
+    /// A platform locale such as "en-US" or "en_US", and its language code ("en").
     /// </summary>
     public class PlatformCulture
     {
@@ -15,11 +14,8 @@ namespace iRecycle.Droid.PlatformServices
 
             var parts = platformCultureString.Replace("_", "-").Split(new[] { '-' }, 2);
             LanguageCode = parts[0];
-            LocaleCode = parts.Length > 1 ? parts[1] : string.Empty;
         }
 
         public string LanguageCode { get; }
-
-        public string LocaleCode { get; }
     }
 }

@@ -5,7 +5,6 @@ namespace iRecycle.APICalls.Common
     /// </summary>
     class ResultResponse<T>
     {
-        public string num_results { get; set; }
         public T result { get; set; }
     }
 }

@@ -2,17 +2,19 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
+using FFImageLoading.Svg.Forms;
 using iRecycle.APICalls.Common;
+using iRecycle.Resources;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 
 namespace iRecycle.Views.Common
 {
     /// <summary>
-    /// An address row of My places. Edit enables the entry, typing lists the matching addresses
-    /// from the autocomplete API, and picking one or Save looks up its coordinates and executes
-    /// SaveCommand with "Address", "Latitude" and "Longitude"; Cancel restores the address and
-    /// Delete executes DeleteCommand.
+    /// An address row of My places. The edit icon enables the entry, typing lists the matching
+    /// addresses from the autocomplete API, and picking one or the check icon looks up its
+    /// coordinates and executes SaveCommand with "Address", "Latitude" and "Longitude"; the cancel
+    /// icon restores the address and Delete executes DeleteCommand.
     /// </summary>
     public class EditView : StackLayout
     {
@@ -36,10 +38,10 @@ namespace iRecycle.Views.Common
             BindableProperty.Create(nameof(DeleteCommand), typeof(ICommand), typeof(EditView));
 
         readonly Entry addressEntry;
-        readonly Button editButton;
+        readonly StackLayout editButton;
         readonly Button deleteButton;
-        readonly Button saveButton;
-        readonly Button cancelButton;
+        readonly StackLayout saveButton;
+        readonly StackLayout cancelButton;
         readonly ListView suggestions;
         string savedText;
 
@@ -50,10 +52,14 @@ namespace iRecycle.Views.Common
             addressEntry = new Entry { IsEnabled = false, FontSize = 15, TextColor = Color.Black, HorizontalOptions = LayoutOptions.FillAndExpand };
             addressEntry.SetBinding(Entry.PlaceholderProperty, new Binding(nameof(Placeholder), source: this));
             addressEntry.TextChanged += OnAddressTextChanged;
-            editButton = new Button { Text = "Edit", Command = new Command(() => SetEditing(true)) };
+            editButton = IconButton(ImagesPath.PenBlack, 20, () => SetEditing(true));
             deleteButton = new Button { Text = "Delete", Command = new Command(OnDelete) };
-            saveButton = new Button { Text = "Save", IsVisible = false, Command = new Command(() => Save(addressEntry.Text)) };
-            cancelButton = new Button { Text = "Cancel", IsVisible = false, Command = new Command(OnCancel) };
+            saveButton = IconButton(ImagesPath.Check, 24, () => Save(addressEntry.Text));
+            saveButton.IsVisible = false;
+            cancelButton = IconButton(ImagesPath.Cancel, 24, OnCancel);
+            cancelButton.IsVisible = false;
+            cancelButton.HorizontalOptions = LayoutOptions.Start;
+            cancelButton.Margin = new Thickness(0, 0, 10, 0);
             suggestions = new ListView { IsVisible = false, ItemTemplate = new DataTemplate(typeof(TextCell)) };
             suggestions.ItemTemplate.SetBinding(TextCell.TextProperty, nameof(GetAddressAPICall.GPrediction.Description));
             suggestions.ItemTapped += (sender, e) => Save(((GetAddressAPICall.GPrediction)e.Item).Description);
@@ -95,6 +101,18 @@ namespace iRecycle.Views.Common
         {
             get { return (ICommand)GetValue(DeleteCommandProperty); }
             set { SetValue(DeleteCommandProperty, value); }
+        }
+
+        /// <summary>
+        /// A tappable SVG icon, as SettingsPage's edit, save and cancel.
+        /// </summary>
+        static StackLayout IconButton(string image, double size, Action tapped)
+        {
+            var icon = new SvgCachedImage { WidthRequest = size, HeightRequest = size, Aspect = Aspect.AspectFit };
+            icon.Source = (ImageSource)new SvgImageSourceConverter().Convert(image, typeof(ImageSource), null, null);
+            var button = new StackLayout { HorizontalOptions = LayoutOptions.End, Children = { icon } };
+            button.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(tapped) });
+            return button;
         }
 
         void SetEditing(bool editing)

@@ -1,4 +1,3 @@
-using iRecycle.Resources;
 using iRecycle.Views.CustomViews;
 using Xamarin.Forms;
 
@@ -23,7 +22,7 @@ namespace iRecycle.Views.Common
             label.SetBinding(Label.TextProperty, new Binding(nameof(Text), source: this));
             var toggle = new CustomSwitch
             {
-                SwitchOnColor = Color.FromHex(GlobalSetting.YellowGreenColor),
+                SwitchOnColor = (Color)Application.Current.Resources["YellowGreenColor"],
                 SwitchOffColor = Color.LightGray,
                 SwitchThumbColor = Color.White
             };
