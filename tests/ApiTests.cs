@@ -44,6 +44,20 @@ namespace iRecycle.Tests
             await call.Get("earth911.getLocationDetails", new Dictionary<string, string> { { "location_id", "L1" } });
 
             Assert.Equal(Phone.ApiUrl + "earth911.getLocationDetails?api_key=YOUR_EARTH911_API_KEY&location_id=L1", call.Sent.ToString());
+
+            await call.Get("earth911.getLocationDetails", new Dictionary<string, string> { { "location_id", "L1" }, { "what", "Cans & bottles" } });
+            Assert.EndsWith("&location_id=L1&what=Cans%20%26%20bottles", call.Sent.AbsoluteUri);
+        }
+
+        [Fact]
+        public async Task A_locations_call_keeps_its_host_and_key_when_an_autocomplete_call_is_made()
+        {
+            var search = new SearchLocationsAPICall();
+            GlobalSetting.AddressApiBaseUrl = Phone.ApiUrl + "missing/";
+            var autocomplete = new GetAddressAPICall();
+
+            Assert.Equal(3, (await search.ExecuteAsync(39.8023, -89.6469, "13")).Count);
+            Assert.Null(await autocomplete.ExecuteAsync("main"));
         }
 
         [Fact]

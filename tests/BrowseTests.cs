@@ -1,7 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using iRecycle.Common.Helpers;
 using iRecycle.Models;
+using iRecycle.Resources;
 using iRecycle.ViewModels;
 using iRecycle.Views;
 using iRecycle.Views.Common;
@@ -63,6 +66,26 @@ namespace iRecycle.Tests
 
             Phone.WaitFor(() => viewModel.Materials.Count == 1);
             Assert.Equal(new[] { "C:Computers" }, Names(viewModel.Materials, m => m.Name));
+        }
+
+        [Fact]
+        public void Typing_before_the_materials_arrive_gives_an_empty_list()
+        {
+            var app = Phone.Start();
+            var home = Phone.WaitForPage<HomePage>(app);
+            var grid = Phone.Find<Grid>(home, g => g.StyleId == "FamiliesGrid");
+            var tile = Phone.WaitFor(() => grid.Children.Cast<HomeItemView>().FirstOrDefault(t => t.Text == "Electronics"));
+            var silent = new TcpListener(IPAddress.Loopback, 0);
+            silent.Start();
+            GlobalSetting.LocationsApiBaseUrl = $"http://127.0.0.1:{((IPEndPoint)silent.LocalEndpoint).Port}/";
+
+            Phone.Tap(tile);
+            var page = Phone.WaitForPage<MaterialsListByFamilyPage>(app);
+            Phone.Search(page, "com");
+
+            Assert.Empty(Phone.WaitFor(() => ((MaterialsListByFamilyViewModel)page.BindingContext).Materials));
+            silent.Stop();
+            Phone.WaitForOutput("ALERT [Error]");
         }
 
         [Fact]
@@ -128,6 +151,17 @@ namespace iRecycle.Tests
             var empty = Phone.Find<Label>(page, l => l.Text == "No recycling centers accept this material near you.");
             Assert.True(Phone.Run(() => ((VisualElement)empty.Parent).IsVisible));
             Assert.False(Phone.Run(() => Phone.Find<ListView>(page).IsVisible));
+        }
+
+        [Fact]
+        public void Searching_without_a_position_gives_no_centre()
+        {
+            var app = Phone.Start(position: null);
+            var locations = OpenLocations(app, CellPhones, "Cell phones");
+
+            Phone.Search(Phone.WaitForPage<RecyclingLocationsListPage>(app), "chat");
+
+            Assert.Empty(Phone.WaitFor(() => locations.RecyclingCenterList));
         }
 
         [Theory]

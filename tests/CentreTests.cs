@@ -108,6 +108,13 @@ namespace iRecycle.Tests
             Phone.WaitFor(() => ((FavoriteListViewModel)page.BindingContext).IsEmpty);
             Assert.True(Phone.Run(() => Phone.Find<Label>(page, l => l.Text == "You have no favorite recycling centers yet.").IsVisible));
             Assert.False(Phone.Run(() => Phone.Find<ListView>(page).IsVisible));
+
+            // A centre saved while the list was empty shows when the list appears again.
+            Phone.Run(() => Favourites(Chatham));
+            Phone.TapRow(Phone.Find<ListView>(((MasterPage)app.MainPage).Master), 0);
+            Phone.Back(Phone.WaitForPage<MyPlacesPage>(app));
+            Phone.WaitFor(() => ((FavoriteListViewModel)page.BindingContext).RecyclingCenterList.Count == 1);
+            Assert.True(Phone.Run(() => Phone.Find<ListView>(page).IsVisible));
         }
 
         [Fact]

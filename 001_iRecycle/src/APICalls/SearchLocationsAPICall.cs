@@ -10,8 +10,7 @@ using System.Threading.Tasks;
 namespace iRecycle.APICalls
 {
     /// <summary>
-    /// Looks up drop-off locations. Construction resets the shared base URL and key through
-    /// APICallBase.
+    /// Looks up drop-off locations, with the base URL and key of APICallBase.
     /// </summary>
     public class SearchLocationsAPICall : APICallBase
     {

@@ -30,7 +30,6 @@ namespace iRecycle.ViewModels
         public override void Loaded()
         {
             base.Loaded();
-            // LoadList only ever sets IsEmpty to true, so it is reset here.
             IsEmpty = false;
         }
 
@@ -55,6 +54,7 @@ namespace iRecycle.ViewModels
             if (!String.IsNullOrEmpty(response) && !response.Equals("[]"))
             {
                 reciclingList = JsonConvert.DeserializeObject<List<RecyclingCenter>>(response);
+                IsEmpty = false;
             }
             else {
                 reciclingList = new List<RecyclingCenter>();

@@ -21,7 +21,7 @@ namespace iRecycle.ViewModels
     public class MaterialsListByFamilyViewModel : ViewModelBase
     {
         ObservableCollection<Grouping<string, MaterialModel>> materials;
-        List<MaterialModel> resultOfMaterialsByFamiliId;
+        List<MaterialModel> resultOfMaterialsByFamiliId = new List<MaterialModel>();
         CancellationTokenSource throttleCts = new CancellationTokenSource();
         string searchText;
         Family family;

@@ -25,7 +25,7 @@ namespace iRecycle.ViewModels
     {
         private CancellationTokenSource throttleCts = new CancellationTokenSource();
         private ObservableCollection<RecyclingCenter> recyclingCenterList;
-        private List<RecyclingCenter> reciclingList;
+        private List<RecyclingCenter> reciclingList = new List<RecyclingCenter>();
         private string searchText;
         private MaterialModel materialModel;
         private string materialName;
@@ -89,6 +89,8 @@ namespace iRecycle.ViewModels
 
                 if (reciclingList.Count() == 0) {
                     IsEmpty = true;
+                } else {
+                    IsEmpty = false;
                 }
                 RecyclingCenterList = new ObservableCollection<RecyclingCenter>(reciclingList);
             }

@@ -9,12 +9,12 @@ namespace iRecycle.APICalls.Common
     public class APICallBase : RestClient
     {
         /// <summary>
-        /// Points every RestClient at the location API and replaces any previously set defaults.
+        /// Points this client at the location API with its key.
         /// </summary>
         public APICallBase()
         {
-            RestClient.BaseUrl = GlobalSetting.LocationsApiBaseUrl;
-            RestClient.defaultParameters = new Dictionary<string, string>
+            this.BaseUrl = GlobalSetting.LocationsApiBaseUrl;
+            this.defaultParameters = new Dictionary<string, string>
             {
                 {
                     "api_key", "YOUR_EARTH911_API_KEY"

@@ -8,9 +8,7 @@ using iRecycle.Resources;
 namespace iRecycle.APICalls.Common
 {
     /// <summary>
-    /// Address autocomplete client. Its constructor overwrites the static BaseUrl and default
-    /// parameters shared by every RestClient, so whichever client was constructed last decides
-    /// where all calls go.
+    /// Address autocomplete client, with its own base URL and key.
     /// </summary>
     public class GetAddressAPICall : RestClient
     {
@@ -18,8 +16,8 @@ namespace iRecycle.APICalls.Common
         {
             // The trailing slash matters, because the endpoint name is appended directly to this
             // base.
-            RestClient.BaseUrl = GlobalSetting.AddressApiBaseUrl;
-            RestClient.defaultParameters = new Dictionary<string, string>
+            this.BaseUrl = GlobalSetting.AddressApiBaseUrl;
+            this.defaultParameters = new Dictionary<string, string>
             {
                {
                     "key", "YOUR_GOOGLE_PLACES_API_KEY"
@@ -31,8 +29,7 @@ namespace iRecycle.APICalls.Common
         {
             try
             {
-                // Results are limited to US addresses only. The input is appended to the URL
-                // unescaped.
+                // Results are limited to US addresses only.
                 var response = await base.GetAsync<GResponse>("json", new Dictionary<string, string>
                 {
                     {

@@ -8,13 +8,13 @@ using Newtonsoft.Json;
 namespace iRecycle.APICalls.Common
 {
     /// <summary>
-    /// Base URL and default parameters are static, so all instances share them. Concurrent clients
-    /// of different kinds can send requests to the wrong host.
+    /// Each client keeps its own base URL and default parameters, so clients of different kinds
+    /// can be used together.
     /// </summary>
     public class RestClient
     {
-        protected static string BaseUrl;
-        protected static Dictionary<string, string> defaultParameters;
+        protected string BaseUrl;
+        protected Dictionary<string, string> defaultParameters;
 
         protected static HttpClient Client = new HttpClient();
 
@@ -32,7 +32,7 @@ namespace iRecycle.APICalls.Common
 
         protected virtual async Task<string> GetAsync(string api, Dictionary<string, string> parameters)
         {
-            var urlRequest = this.GetUrlFormatted(RestClient.BaseUrl, api, parameters);
+            var urlRequest = this.GetUrlFormatted(this.BaseUrl, api, parameters);
             var request = new HttpRequestMessage() { RequestUri = new Uri(urlRequest), Method = HttpMethod.Get };
             var json = await this.ExecuteRequestAsync(request);
             return json;
@@ -64,11 +64,11 @@ namespace iRecycle.APICalls.Common
             var url = "";
 
             // An api value that starts with "http" is treated as an absolute URL and replaces the
-            // base. The baseUrl argument is not used.
+            // base.
             if (api.StartsWith("http"))
                 url = api;
             else
-                url = RestClient.BaseUrl + api;
+                url = baseUrl + api;
 
             // Default parameters such as the key come first. Call parameters follow after '&'. An
             // empty default dictionary still adds a bare '?'.
@@ -103,13 +103,13 @@ namespace iRecycle.APICalls.Common
             if (parameters == null)
                 return "";
 
-            // Keys and values are not URL-encoded, so spaces or '&' in input change the query.
+            // Keys and values are URL-encoded, so spaces or '&' in input stay part of the value.
             foreach (var key in parameters.Keys)
             {
                 sb.Append("&");
-                sb.Append(key);
+                sb.Append(Uri.EscapeDataString(key));
                 sb.Append("=");
-                sb.Append(parameters[key]);
+                sb.Append(Uri.EscapeDataString(parameters[key]));
             }
             string result = sb.ToString();
             // This drops the leading '&'. For example, "&a=1&b=2" becomes "a=1&b=2".

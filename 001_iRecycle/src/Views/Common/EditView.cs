@@ -138,7 +138,7 @@ namespace iRecycle.Views.Common
             List<GetAddressAPICall.GPrediction> predictions;
             try
             {
-                predictions = await new GetAddressAPICall().ExecuteAsync(Uri.EscapeDataString(input));
+                predictions = await new GetAddressAPICall().ExecuteAsync(input);
             }
             catch (Exception)
             {

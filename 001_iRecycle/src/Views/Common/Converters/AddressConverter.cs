@@ -12,7 +12,7 @@ namespace iRecycle.Views.Common.Converters
         {
             var detail = (RecyclingCenterDetail)value;
 
-            return string.Format("{0} mi away", detail.Address);
+            return detail.Address;
         }
 
         /// <summary>
