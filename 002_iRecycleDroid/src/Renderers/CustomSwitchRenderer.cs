@@ -90,7 +90,8 @@ namespace iRecycle.Droid.Renderers
 
         protected override void Dispose(bool disposing)
         {
-            Control.CheckedChange -= OnCheckedChange;
+            if (Control != null)
+                Control.CheckedChange -= OnCheckedChange;
 
             base.Dispose(disposing);
         }
