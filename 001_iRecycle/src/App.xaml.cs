@@ -18,11 +18,9 @@ namespace iRecycle
             InitLocalizations();
             RegisterViews();
 
-            // HomePage must derive from ContentPageBase, otherwise this cast yields null and the
-            // NavigationPage has no root page.
-            var View = ViewsManager.CreateView<HomeViewModel>() as Wapps.Forms.ViewModels.ContentPageBase;
+            var homePage = ViewsManager.CreateView<HomeViewModel>();
             var masterPage = new MasterPage();
-            masterPage.Detail = new NavigationPage(View);
+            masterPage.Detail = new NavigationPage(homePage);
             MainPage = masterPage;
 
         }

@@ -1,20 +1,12 @@
 // Stand-ins for the Android APIs that 002_iRecycleDroid's platform services call (the Android
-// activity, Java's default locale, AndHUD and Plugin.CurrentActivity): they write what the phone
-// would show to standard output.
+// activity, AndHUD and Plugin.CurrentActivity): they write what the phone would show to standard
+// output.
 using System;
 
 namespace Android.App
 {
     public class Activity
     {
-    }
-}
-
-namespace Java.Util
-{
-    public class Locale
-    {
-        public static Locale Default => new Locale();
     }
 }
 

@@ -75,7 +75,7 @@ namespace iRecycle.ViewModels
 
             return false;
         }
-        public ICommand SaveEmailCommanCommand
+        public ICommand SaveEmailCommand
         {
             get
             {

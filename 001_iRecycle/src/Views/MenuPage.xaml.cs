@@ -18,9 +18,6 @@ namespace iRecycle.Views
 			InitializeComponent ();
 			SetupUI ();
 
-			var version = VersionTracking.CurrentVersion;
-			var build = VersionTracking.CurrentBuild;
-
 			// For example, version 1.2 and build 34 give "v 1.2 (34)".
 			versionLabel.Text = "v " + VersionTracking.CurrentVersion + " (" + VersionTracking.CurrentBuild + ")";
 		}
@@ -69,8 +66,8 @@ namespace iRecycle.Views
 					pageBase.ViewModel.NavigateTo <FavoriteListViewModel> ();
 					break;
 				case 3:
-					var settingsViewModel = ViewsManager.CreateView<SettingsViewModel> () as ContentPageBase;
-					settingsViewModel.ViewModel.Loaded ();
+					var settingsView = ViewsManager.CreateView<SettingsViewModel> () as ContentPageBase;
+					settingsView.ViewModel.Loaded ();
 
 					pageBase.ViewModel.NavigateTo <SettingsViewModel> ();
 					break;

@@ -26,8 +26,7 @@ namespace iRecycle.Views
             // message argument is an icon file name, turned into an image source by the
             // string-to-FileImageSource conversion.
             MessagingCenter.Subscribe<RecyclingCenterViewModel, string>(this, "Hi", (sender, arg) => {
-                var item = (RecyclingCenterViewModel)ViewModel;
-                ToolbarItem iconLike = new ToolbarItem { Icon = (FileImageSource)arg, Text = "" };
+                ToolbarItem iconLike = new ToolbarItem { Icon = arg, Text = "" };
                 NavigationBar.RightItemLike = iconLike;
             });
         }

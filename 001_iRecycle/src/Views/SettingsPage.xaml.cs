@@ -47,7 +47,7 @@ namespace iRecycle.Views
             CancelButton.IsVisible = false;
             SaveButton.IsVisible = false;
 
-            ((SettingsViewModel)ViewModel).SaveEmailCommanCommand.Execute(null);
+            ((SettingsViewModel)ViewModel).SaveEmailCommand.Execute(null);
         }
 
         /// <summary>

@@ -1,5 +1,4 @@
 using iRecycle.PlatformServices;
-using Java.Util;
 
 [assembly: Xamarin.Forms.Dependency(typeof(iRecycle.Droid.PlatformServices.Localize))]
 
@@ -28,7 +27,6 @@ namespace iRecycle.Droid.PlatformServices
         public System.Globalization.CultureInfo GetCurrentCultureInfo()
         {
             string androidLocale = "es";
-            Locale l = Java.Util.Locale.Default;
             System.Globalization.CultureInfo netLanguage = null;
             // Falls back in two steps, first to the language part of the code and then to "en";
             // each step catches only CultureNotFoundException.

@@ -218,7 +218,6 @@ namespace iRecycle.Views.Common
 
         void RefreshTitle()
         {
-            var titleOption = TitlePageTextColor;
             TitlePageLabel.TextColor = TitlePageTextColor;
             TitlePageLabelTwo.TextColor = TitlePageTextColor;
         }
