@@ -1,4 +1,4 @@
-// Stand-ins for the Android APIs that 002_iRecycleDroid's platform services call (the Android
+// Stand-ins for the Android APIs that iRecycle.Droid's platform services call (the Android
 // activity, AndHUD and Plugin.CurrentActivity): they write what the phone would show to standard
 // output.
 using System;

@@ -1,6 +1,6 @@
 // The stand-in Android head, the app's start on this machine: it does what MainActivity does on a
 // phone (the platform services, the phone's features, the Android platform services of
-// 002_iRecycleDroid, then new App()) and gives pages the appearing and disappearing that the
+// iRecycle.Droid, then new App()) and gives pages the appearing and disappearing that the
 // phone's renderers give. It writes to standard output each page that appears, alerts, the HUD
 // and what the phone would open. Settings: IRECYCLE_API_URL (the stand-in server, e.g.
 // http://127.0.0.1:5080/), IRECYCLE_POSITION and IRECYCLE_PREFERENCES (see Xamarin.Essentials).
